@@ -100,6 +100,64 @@ namespace AldeNo
         public TabWebBrowserControlT()
         {
             InitializeComponent();
+            TabToolBar.AddTabItemsIndexHandler index = delegate (string id)
+            {
+                foreach (Control page in webDisplay.Controls.Find(id, false))
+                    page.BringToFront();
+            };
+            TabToolBar.AddTabItemsIndexHandler close = delegate (string id)
+            {
+                foreach (Control page in webDisplay.Controls.Find(id, false))
+                    page.Dispose();
+            };
+            TabToolBar.EventArgsIndex += index;
+            TabToolBar.EventArgsClose += close;
+            this.Disposed += delegate (object sender, System.EventArgs e)
+            {
+                TabToolBar.EventArgsIndex -= index;
+                TabToolBar.EventArgsClose -= close;
+            };
+        }
+        /// <summary>
+        /// Adds a header to the strip and, once the slide of the highest index has ended, a page
+        /// for every header that has none yet.
+        /// </summary>
+        public void AddTabItems(string tabContent, string url)
+        {
+            itemsId++;
+            TabToolBar tab = new TabToolBar(tabContent, 10, 6, itemsId);
+            tab.Tag = url;
+            listTab.Add(tab);
+            tabToolBar.Controls.Add(tab);
+            tdWait = new System.Threading.Thread(delegate ()
+            {
+                // _itemsId is shared and a later header may overwrite an earlier "<id>x", so the
+                // highest index is read anew on each pass.
+                while (_itemsId != itemsId + "x" && !this.IsDisposed)
+                    System.Threading.Thread.Sleep(10);
+                try
+                {
+                    this.Invoke(new AddWebItemsHandler(delegate ()
+                    {
+                        for (int i = 0; i < listTab.Count; i++)
+                        {
+                            if (listTab[i].IsDisposed || webDisplay.Controls.ContainsKey(i.ToString()))
+                                continue;
+                            WebBrowser web = new WebBrowser();
+                            web.Name = i.ToString();
+                            web.Dock = DockStyle.Fill;
+                            webDisplay.Controls.Add(web);
+                            web.Navigate((string)listTab[i].Tag);
+                        }
+                    }));
+                }
+                catch (System.InvalidOperationException)
+                {
+                    // The host was disposed while the page was pending.
+                }
+            });
+            tdWait.IsBackground = true;
+            tdWait.Start();
         }
     }
 }
