@@ -62,6 +62,8 @@ public class TabTests
         TabToolBar tab = new TabToolBar("t", 10, 6, 4);
         using (Shown(tab))
         {
+            // Lets the slide end here, so its shared mark cannot land in a later test.
+            PumpUntil(() => TabWebBrowserControlT._itemsId == "4x");
             Click(tab);
             TabToolBar.EventArgsIndex -= a;
             Click(tab);
@@ -80,6 +82,8 @@ public class TabTests
         TabToolBar tab = new TabToolBar("t", 10, 6, 5);
         using (Shown(tab))
         {
+            // Lets the slide end here, so its shared mark cannot land in a later test.
+            PumpUntil(() => TabWebBrowserControlT._itemsId == "5x");
             Click(tab.Controls["panelClose"]);
             TabToolBar.EventArgsClose -= a;
         }
