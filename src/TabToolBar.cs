@@ -36,7 +36,7 @@ namespace AldeNo
         #region 初始化参数
         private System.Drawing.Point pt;
         public delegate void AddTabItemsIndexHandler(string index);
-        static AddTabItemsIndexHandler s;
+        static AddTabItemsIndexHandler eventArgsIndex;
         public static event AddTabItemsIndexHandler EventArgsIndex
         {
             add
@@ -46,9 +46,9 @@ namespace AldeNo
                 {
                     // Lock-free update: if another thread replaced the delegate between this read
                     // and the compare-exchange, the loop retries, so no subscription is lost.
-                    handler = s;
+                    handler = eventArgsIndex;
                     AddTabItemsIndexHandler newHandler = (AddTabItemsIndexHandler)Delegate.Combine(handler, value);
-                    curHandler = Interlocked.CompareExchange(ref s, newHandler, handler);
+                    curHandler = Interlocked.CompareExchange(ref eventArgsIndex, newHandler, handler);
                 } while (curHandler != handler);
             }
             remove
@@ -57,13 +57,13 @@ namespace AldeNo
 
                 do
                 {
-                    handler = s;
+                    handler = eventArgsIndex;
                     AddTabItemsIndexHandler newHandler = (AddTabItemsIndexHandler)Delegate.Remove(handler, value);
-                    curHandler = Interlocked.CompareExchange(ref s, newHandler, handler);
+                    curHandler = Interlocked.CompareExchange(ref eventArgsIndex, newHandler, handler);
                 } while (curHandler != handler);
             }
         }
-        static AddTabItemsIndexHandler t;
+        static AddTabItemsIndexHandler eventArgsClose;
         public static event AddTabItemsIndexHandler EventArgsClose
         {
             add
@@ -71,9 +71,9 @@ namespace AldeNo
                 AddTabItemsIndexHandler handler, curHandler;
                 do
                 {
-                    handler = t;
+                    handler = eventArgsClose;
                     AddTabItemsIndexHandler newHandler = (AddTabItemsIndexHandler)Delegate.Combine(handler, value);
-                    curHandler = Interlocked.CompareExchange(ref t, newHandler, handler);
+                    curHandler = Interlocked.CompareExchange(ref eventArgsClose, newHandler, handler);
                 } while (curHandler != handler);
             }
             remove
@@ -82,9 +82,9 @@ namespace AldeNo
 
                 do
                 {
-                    handler = t;
+                    handler = eventArgsClose;
                     AddTabItemsIndexHandler newHandler = (AddTabItemsIndexHandler)Delegate.Remove(handler, value);
-                    curHandler = Interlocked.CompareExchange(ref t, newHandler, handler);
+                    curHandler = Interlocked.CompareExchange(ref eventArgsClose, newHandler, handler);
                 } while (curHandler != handler);
             }
         }
@@ -184,7 +184,7 @@ namespace AldeNo
             {
                 // Copied to a local so an unsubscribe from another thread cannot null it between
                 // the check and the call.
-                AddTabItemsIndexHandler indexHandler = s;
+                AddTabItemsIndexHandler indexHandler = eventArgsIndex;
                 if (indexHandler != null)
                     indexHandler(itemsId.ToString());
             };
@@ -193,7 +193,7 @@ namespace AldeNo
                  // The header is disposed before listeners run, so they get only the id and must
                  // not use this header.
                  this.Dispose();
-                 AddTabItemsIndexHandler closeHandler = t;
+                 AddTabItemsIndexHandler closeHandler = eventArgsClose;
                  if (closeHandler != null)
                      closeHandler(itemsId.ToString());
              };
