@@ -22,16 +22,16 @@ namespace AldeNo
         private System.Windows.Forms.Label tabContent;
         #endregion
         #region 计时器
-        private System.Windows.Forms.Timer timerlon;
+        private System.Windows.Forms.Timer timerSlide;
         #endregion
         #region 缩件计算
-        private int lonX;
+        private int slideX;
         #endregion
         #region 动作状态
         private bool isMoveStyle;
         #endregion
         #region 缩件计算返回
-        private int _lonX = 0;
+        private int slideBackX = 0;
         #endregion
         #region 初始化参数
         private System.Drawing.Point pt;
@@ -139,47 +139,47 @@ namespace AldeNo
         #endregion
         public TabToolBar(string tabContent, int pointXMoveCW, int pointXMoveAK, int itemsId)
         {
-            timerlon = new System.Windows.Forms.Timer();
+            timerSlide = new System.Windows.Forms.Timer();
 
             InitializeComponent();
             // Must follow InitializeComponent so Width is the designed 103. Point(int) takes X
             // from the low 16 bits and Y from the high 16, so itemsId 2 gives X 206, Y 0.
             this.Location = new Point(itemsId * this.Width);
             pt = this.Location;
-            timerlon.Interval = 1;
-            timerlon.Tick += delegate (object sender, EventArgs e)
+            timerSlide.Interval = 1;
+            timerSlide.Tick += delegate (object sender, EventArgs e)
              {
-                 // Moves out 3 px per tick until lonX reaches pointXMoveCW, then back 2 px per
-                 // tick until _lonX reaches pointXMoveAK. With 10 and 6 it goes to offset 12, back
+                 // Moves out 3 px per tick until slideX reaches pointXMoveCW, then back 2 px per
+                 // tick until slideBackX reaches pointXMoveAK. With 10 and 6 it goes to offset 12, back
                  // to 8, and the last tick only stops the timer.
                  if (isMoveStyle == false)
                  {
-                     lonX = lonX + 3;
-                     if (lonX >= pointXMoveCW)
+                     slideX = slideX + 3;
+                     if (slideX >= pointXMoveCW)
                      {
                          isMoveStyle = true;
                      }
-                     this.Location = new Point(lonX + pt.X, pt.Y);
+                     this.Location = new Point(slideX + pt.X, pt.Y);
                  }
                  else
                  {
-                     lonX = lonX - 2;
-                     _lonX = _lonX + 2;
-                     if (_lonX >= pointXMoveAK)
+                     slideX = slideX - 2;
+                     slideBackX = slideBackX + 2;
+                     if (slideBackX >= pointXMoveAK)
                      {
-                         timerlon.Enabled = false;
+                         timerSlide.Enabled = false;
                          // Writes this header's id plus "x" to the host's shared static once the
                          // slide ends, so id 3 gives "3x".
                          TabWebBrowserControlT._itemsId = itemsId + "x";
                      }
                      else
                      {
-                         this.Location = new Point(lonX + pt.X, pt.Y);
+                         this.Location = new Point(slideX + pt.X, pt.Y);
                      }
                  }
              };
 
-            timerlon.Enabled = true;
+            timerSlide.Enabled = true;
             this.Click += delegate (object sender, EventArgs e)
             {
                 // Copied to a local so an unsubscribe from another thread cannot null it between
